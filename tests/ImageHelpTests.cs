@@ -44,7 +44,7 @@ namespace tests
 		}
 
 		// 50×30 的区域内是否有白字
-		static bool Light(ImageFrame<Rgba32> frame, int left, int top)
+		internal static bool Light(ImageFrame<Rgba32> frame, int left, int top)
 		{
 			for (int x = left; x < left + 50; x++)
 				for (int y = top; y < top + 30; y++)
