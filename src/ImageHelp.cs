@@ -560,12 +560,12 @@ namespace upimgs
 								//加水印
 								Font font = new System.Drawing.Font("宋体", 9);
 								//添加gif水印文字
-								GetGifText(new_path, System.Configuration.ConfigurationManager.AppSettings["shuiying"].ToString(), System.Drawing.Color.White, font, 0, 0, new_path.Replace(".", "sy."));
+								GetGifText(new_path, System.Configuration.ConfigurationManager.AppSettings["shuiying"].ToString(), System.Drawing.Color.White, font, 0, 0, new_path.Remove(new_path.Length - file_extension.Length) + "sy" + file_extension);
 								ts = 0;
 							}
 							else
 							{
-								ts = Add_Water_text(System.Configuration.ConfigurationManager.AppSettings["shuiying"].ToString(), "宋体", 9, new_path, new_path.Replace(".", "sy."), "down_right", false);
+								ts = Add_Water_text(System.Configuration.ConfigurationManager.AppSettings["shuiying"].ToString(), "宋体", 9, new_path, new_path.Remove(new_path.Length - file_extension.Length) + "sy" + file_extension, "down_right", false);
 							}
 							//保存水印路径
 							if (sb_up.ToString() != "")
@@ -574,7 +574,7 @@ namespace upimgs
 							}
 							if (ts == 0)
 							{
-								sb_up.Append(new_path.Replace(".", "sy."));
+								sb_up.Append(new_path.Remove(new_path.Length - file_extension.Length) + "sy" + file_extension);
 							}
 							else
 							{

@@ -16,7 +16,8 @@ namespace tests
 	public class Site : IDisposable
 	{
 		public const string Url = "http://127.0.0.1:8180/";
-		public readonly string Folder = Path.Combine(Path.GetTempPath(), "upimgs-site");
+		// 路径里带点的站点目录
+		public readonly string Folder = Path.Combine(Path.GetTempPath(), "www.upimgs.test");
 		public readonly HttpClient Http = new HttpClient();
 		Process start;
 
