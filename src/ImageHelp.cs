@@ -561,6 +561,7 @@ namespace upimgs
 								Font font = new System.Drawing.Font("宋体", 9);
 								//添加gif水印文字
 								GetGifText(new_path, System.Configuration.ConfigurationManager.AppSettings["shuiying"].ToString(), System.Drawing.Color.White, font, 0, 0, new_path.Remove(new_path.Length - file_extension.Length) + "sy" + file_extension);
+								font.Dispose();
 								ts = 0;
 							}
 							else
@@ -668,14 +669,14 @@ namespace upimgs
 			{
 				//保存缩略图，并检测是否保存成功
 				TargetImage.Save(strSavePathFile, ImageFormat.Jpeg);//缩略图
+				Graphic.Dispose();
+				TargetImage.Dispose();
+				OriginalImage.Dispose();
+
 				if (issave == true)
 				{
 					File.Delete(SourceFile);//删除原始图片文件(是否删除原图)
 				}
-
-				Graphic.Dispose();
-				TargetImage.Dispose();
-				OriginalImage.Dispose();
 			}
 			catch
 			{
@@ -772,17 +773,20 @@ namespace upimgs
 			System.Drawing.Brush drawBrush = new SolidBrush(System.Drawing.Color.White);
 
 			g.DrawString(addText, drawFont, drawBrush, new Rectangle(0, 0, image.Width, image.Height), strft);
+			drawFont.Dispose();
+			drawBrush.Dispose();
+			strft.Dispose();
 
 			try
 			{
 				g.Dispose();
 				image.Save(OutPath);
+				image.Dispose();
+
 				if (issave == true)
 				{
 					File.Delete(Path);// 删除原图
 				}
-
-				image.Dispose();
 			}
 			catch
 			{
@@ -864,17 +868,19 @@ namespace upimgs
 			ColorAdjustType.Bitmap);
 			g.DrawImage(copyImage, r, 0, 0, copyImage.Width, copyImage.Height,
 			  GraphicsUnit.Pixel, imageAtt);
+			copyImage.Dispose();
+			imageAtt.Dispose();
 
 			try
 			{
 				g.Dispose();
 				image.Save(OutPath);
+				image.Dispose();
+
 				if (issave == true)
 				{
 					File.Delete(Path);// 删除原图
 				}
-
-				image.Dispose();
 			}
 			catch
 			{
