@@ -554,19 +554,27 @@ namespace upimgs
 						if (sy == 1)
 						{
 							int ts = 1;
-							//判断是否是gif图片
-							if (file_extension == ".gif")
+							try
 							{
-								//加水印
-								Font font = new System.Drawing.Font("宋体", 9);
-								//添加gif水印文字
-								GetGifText(new_path, System.Configuration.ConfigurationManager.AppSettings["shuiying"].ToString(), System.Drawing.Color.White, font, 0, 0, new_path.Remove(new_path.Length - file_extension.Length) + "sy" + file_extension);
-								font.Dispose();
-								ts = 0;
+								//判断是否是gif图片
+								if (file_extension == ".gif")
+								{
+									//加水印
+									Font font = new System.Drawing.Font("宋体", 9);
+									//添加gif水印文字
+									GetGifText(new_path, System.Configuration.ConfigurationManager.AppSettings["shuiying"].ToString(), System.Drawing.Color.White, font, 0, 0, new_path.Remove(new_path.Length - file_extension.Length) + "sy" + file_extension);
+									font.Dispose();
+									ts = 0;
+								}
+								else
+								{
+									ts = Add_Water_text(System.Configuration.ConfigurationManager.AppSettings["shuiying"].ToString(), "宋体", 9, new_path, new_path.Remove(new_path.Length - file_extension.Length) + "sy" + file_extension, "down_right", false);
+								}
 							}
-							else
+							catch
 							{
-								ts = Add_Water_text(System.Configuration.ConfigurationManager.AppSettings["shuiying"].ToString(), "宋体", 9, new_path, new_path.Remove(new_path.Length - file_extension.Length) + "sy" + file_extension, "down_right", false);
+								//加水印失败,保存原图路径
+								ts = 1;
 							}
 							//保存水印路径
 							if (sb_up.ToString() != "")
