@@ -573,8 +573,7 @@ namespace upimgs
 							}
 							catch
 							{
-								//加水印失败,保存原图路径
-								ts = 1;
+								//加水印失败,ts 仍为1,保存原图路径
 							}
 							//保存水印路径
 							if (sb_up.ToString() != "")
