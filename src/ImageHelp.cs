@@ -13,7 +13,7 @@ using System.Configuration;
 
 namespace upimgs
 {
-	// ImageHelper 的摘要说明
+	// ImageHelp 的摘要说明
 	public class ImageHelp
 	{
 		private int fileup_int = 0;
@@ -52,16 +52,16 @@ namespace upimgs
 				}
 				else
 				{
-					string nn = files.FileName;//文件名称
-					if (string.IsNullOrEmpty(nn))
+					string file_name = files.FileName;//文件名称
+					if (string.IsNullOrEmpty(file_name))
 					{
 						//文件为空
 						return "err2";
 					}
 					else
 					{
-						string[] arr_exit = nn.Split('.');//分割文件
-						string ext = arr_exit[arr_exit.Length - 1];//文件扩展名
+						string[] arr_ext = file_name.Split('.');//分割文件
+						string ext = arr_ext[arr_ext.Length - 1];//文件扩展名
 						if (!validat_ext(ext, arr_string))
 						{
 							//扩展名不正确
@@ -220,10 +220,10 @@ namespace upimgs
 				}
 				else
 				{
-					string[] arr_exit = str.Split('|');
-					for (int i = 0; i < arr_exit.Length; i++)
+					string[] arr_ext = str.Split('|');
+					for (int i = 0; i < arr_ext.Length; i++)
 					{
-						if (arr_exit[i].ToLower() == ext.ToLower())
+						if (arr_ext[i].ToLower() == ext.ToLower())
 							return true;
 					}
 					return false;
