@@ -73,7 +73,7 @@ namespace upimgs
 							{
 								string Filetypes = files.PostedFile.ContentType;//文件类型
 								string[] arr_types = Filetypes.Split('/');
-								if (arr_types[0].ToString().ToLower() != "image")
+								if (arr_types[0].ToLower() != "image")
 								{
 									//上传的不是图片类型
 									return "err3";
@@ -127,7 +127,7 @@ namespace upimgs
 		/// <returns>返回值错误类型：maxs:超过上传范围,emp:上传不能为空,ext:没有权限上传该类型占时不能上传哦!,err:意外错误</returns>
 		public string uploads(HtmlInputFile upfiles, int maxsize, string arr_string, string paths, bool isupname, bool isexis)
 		{
-			if ((upfiles.Value == null || upfiles.Value == ""))
+			if (upfiles.Value == null || upfiles.Value == "")
 			{
 				//上传文件为空
 				return "emp";
@@ -294,7 +294,7 @@ namespace upimgs
 					{
 						Filetypes = file.ContentType;
 						arr_types = Filetypes.Split('/');
-						if (arr_types[0].ToString().ToLower() != "image")
+						if (arr_types[0].ToLower() != "image")
 						{
 							//上传的不是图片类型
 							continue;
@@ -517,7 +517,7 @@ namespace upimgs
 					{
 						Filetypes = file.ContentType;
 						arr_types = Filetypes.Split('/');
-						if (arr_types[0].ToString().ToLower() != "image")
+						if (arr_types[0].ToLower() != "image")
 						{
 							//上传的不是图片类型
 							continue;
@@ -729,7 +729,6 @@ namespace upimgs
 		/// <remarks></remarks>
 		public int Add_Water_text(string str, string strFamily, int strSize, string Path, string OutPath, string Position, bool issave)
 		{
-			string addText = str;
 			System.Drawing.Image image = System.Drawing.Image.FromFile(Path);
 			System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(image);
 
@@ -779,7 +778,7 @@ namespace upimgs
 
 			System.Drawing.Brush drawBrush = new SolidBrush(System.Drawing.Color.White);
 
-			g.DrawString(addText, drawFont, drawBrush, new Rectangle(0, 0, image.Width, image.Height), strft);
+			g.DrawString(str, drawFont, drawBrush, new Rectangle(0, 0, image.Width, image.Height), strft);
 			drawFont.Dispose();
 			drawBrush.Dispose();
 			strft.Dispose();
