@@ -272,8 +272,7 @@ namespace upimgs
 			Random rnd;
 			//定义图片对象
 			HttpPostedFile file;
-			int i = 0;
-			for (; i < up_int; i++)
+			for (int i = 0; i < up_int; i++)
 			{
 				//图片
 				file = HttpContext.Current.Request.Files[i];
@@ -388,8 +387,7 @@ namespace upimgs
 			Random rnd;
 			//定义图片对象
 			HttpPostedFile file;
-			int i = 0;
-			for (; i < up_int; i++)
+			for (int i = 0; i < up_int; i++)
 			{
 				//图片
 				file = HttpContext.Current.Request.Files[i];
@@ -495,8 +493,7 @@ namespace upimgs
 			Random rnd;
 			//定义图片对象
 			HttpPostedFile file;
-			int i = 0;
-			for (; i < up_int; i++)
+			for (int i = 0; i < up_int; i++)
 			{
 				//图片
 				file = HttpContext.Current.Request.Files[i];
