@@ -551,6 +551,8 @@ namespace upimgs
 						if (sy == 1)
 						{
 							int ts = 1;
+							//水印图片路径
+							string sy_path = new_path.Remove(new_path.Length - file_extension.Length) + "sy" + file_extension;
 							try
 							{
 								//判断是否是gif图片
@@ -559,13 +561,13 @@ namespace upimgs
 									//加水印
 									Font font = new System.Drawing.Font("宋体", 9);
 									//添加gif水印文字
-									GetGifText(new_path, System.Configuration.ConfigurationManager.AppSettings["shuiying"].ToString(), System.Drawing.Color.White, font, 0, 0, new_path.Remove(new_path.Length - file_extension.Length) + "sy" + file_extension);
+									GetGifText(new_path, System.Configuration.ConfigurationManager.AppSettings["shuiying"].ToString(), System.Drawing.Color.White, font, 0, 0, sy_path);
 									font.Dispose();
 									ts = 0;
 								}
 								else
 								{
-									ts = Add_Water_text(System.Configuration.ConfigurationManager.AppSettings["shuiying"].ToString(), "宋体", 9, new_path, new_path.Remove(new_path.Length - file_extension.Length) + "sy" + file_extension, "down_right", false);
+									ts = Add_Water_text(System.Configuration.ConfigurationManager.AppSettings["shuiying"].ToString(), "宋体", 9, new_path, sy_path, "down_right", false);
 								}
 							}
 							catch
@@ -579,7 +581,7 @@ namespace upimgs
 							}
 							if (ts == 0)
 							{
-								sb_up.Append(new_path.Remove(new_path.Length - file_extension.Length) + "sy" + file_extension);
+								sb_up.Append(sy_path);
 							}
 							else
 							{
